@@ -206,7 +206,7 @@ public class skSequence:skAction{//too lazy, could be better
 		}
 		isDone=true;
 	}
-	public static skSequence create(skAction[] actions){
+	public static skSequence create(params skAction[] actions){
 		skSequence ret=new skSequence();
 		ret.actions=actions;
 		ret.calculateTime();
@@ -239,7 +239,7 @@ public class skGroup:skAction{//too lazy, could be better
 			}
 		}
 	}
-	public static skGroup create(skAction[] actions){
+	public static skGroup create(params skAction[] actions){
 		skGroup ret=new skGroup();
 		ret.actions=actions;
 		ret.calculateTime();

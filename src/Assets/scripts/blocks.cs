@@ -31,7 +31,7 @@ public class blocks : MonoBehaviour {
 			Destroy(board.candidates[it].gameObject);
 			List<int> targets=new List<int>();
 			for(int i=0;i<19;i++){
-				triShape probe=board.getShaoe(i);
+				List<intPoint> probe=board.getShaoe(i);
 				if(board.canUse(probe)){
 					targets.Add(i);
 				}

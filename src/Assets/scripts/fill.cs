@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Linq;
+enum MoveResult{Fail,Redraw,Append,Win}
 public class fillGame : gameNode {
 	static string[] levels=new string[0];
 	List<bpoint> board=new List<bpoint>();

@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+// The host: does Unity's part for the game's scripts. Reads one command a line from standard input:
+//   tap NAME | tap X Y | down X Y | drag X Y | up X Y | scroll Y | wait S | show [all]
+// Points are screen pixels, origin bottom left (Input.mousePosition); the screen is 1242x2208.
+public static class host
+{
+    public const float width = 1242, height = 2208;
+    static EventTrigger pressed;
+
+    public static void Main()
+    {
+        boot();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+            Console.WriteLine("> " + line.Trim());
+            Console.Write(run(line));
+        }
+        PlayerPrefs.Save();   // as Unity does when the player quits
+    }
+
+    public static void boot()
+    {
+        scenes.register();
+        Engine.loadScene("start");
+        frames(1);
+    }
+
+    // runs one command, at least one frame; returns what it shows
+    public static string run(string line)
+    {
+        string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        float number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+        switch (words.Length > 0 ? words[0] : "")
+        {
+            case "tap" when words.Length == 3:
+                tap(new Vector3(number(1), number(2)), null);
+                break;
+            case "tap" when words.Length == 2:
+                var button = find(words[1]);
+                if (!button) return "no button " + words[1] + "\n";
+                tap(center(button.gameObject), button);
+                break;
+            case "down" when words.Length == 3:
+                var at = new Vector3(number(1), number(2));
+                press(hit(at), at);
+                frames(1);
+                break;
+            case "drag" when words.Length == 3:
+                Input.mousePosition = new Vector3(number(1), number(2));
+                if (pressed) pressed.invoke(pressed.drag);
+                frames(1);
+                break;
+            case "up" when words.Length == 3:
+                release(new Vector3(number(1), number(2)));
+                frames(1);
+                break;
+            case "scroll" when words.Length == 2:
+                scroll(number(1));
+                break;
+            case "wait" when words.Length == 2:
+                frames(Math.Max(1, (int)Math.Round(number(1) * 60)));
+                break;
+            case "show":
+                frames(1);
+                return show(words.Length > 1 && words[1] == "all");
+            default:
+                return "unknown command: " + line.Trim() + "\n";
+        }
+        return "";
+    }
+
+    public static void frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Engine.frame();
+            foreach (var go in Engine.objects())
+            {
+                var audio = go.GetComponent<Audio>();
+                if (!audio) continue;
+                foreach (var player in new[] { audio.player, audio.soundplayer })
+                {
+                    if (player.played.Count > 0) Console.WriteLine("[sound] " + string.Join(", ", player.played));
+                    player.played.Clear();
+                }
+            }
+        }
+    }
+
+    static void tap(Vector3 at, EventTrigger receiver)
+    {
+        press(receiver ?? hit(at), at);
+        frames(1);
+        release(at, receiver != null);
+        frames(1);
+    }
+
+    static void press(EventTrigger receiver, Vector3 at)
+    {
+        Input.mousePosition = at;
+        Input.touchCount = 1;
+        pressed = receiver;
+        if (receiver) receiver.invoke(receiver.pointerDown);
+    }
+
+    // a click where the finger is lifted over what it pressed
+    static void release(Vector3 at, bool named = false)
+    {
+        Input.mousePosition = at;
+        Input.touchCount = 0;
+        var receiver = pressed;
+        pressed = null;
+        if (!receiver) return;
+        receiver.invoke(receiver.pointerUp);
+        if (receiver && receiver.gameObject.activeInHierarchy && (named || hit(at) == receiver))
+            receiver.invoke(receiver.pointerClick);
+    }
+
+    // moves the list's content, as dragging a ScrollRect does, within its length
+    static void scroll(float dy)
+    {
+        ScrollRect list = null;
+        foreach (var go in Engine.objects()) if (go.GetComponent<ScrollRect>()) list = go.GetComponent<ScrollRect>();
+        if (!list) return;
+        var view = ((RectTransform)list.transform).rect.height;
+        var content = list.content;
+        float y = Math.Clamp(content.localPosition.y + dy, 0, Math.Max(0, content.sizeDelta.y - view));
+        content.localPosition = new Vector3(content.localPosition.x, y);
+        list.GetComponent<EventTrigger>()?.invoke(list.GetComponent<EventTrigger>().drag);
+        frames(1);
+    }
+
+    // the top-most raycast target under the point, and the first trigger from it up its parents
+    public static EventTrigger hit(Vector3 at)
+    {
+        GameObject top = null;
+        foreach (var go in Engine.objects())
+        {
+            var graphic = go.GetComponent<Graphic>();
+            if (graphic && graphic.raycastTarget && RectTransformUtility.RectangleContainsScreenPoint((RectTransform)go.transform, at)) top = go;
+        }
+        for (var t = top ? top.transform : null; t != null; t = t.parent)
+        {
+            var trigger = t.GetComponent<EventTrigger>();
+            if (trigger) return trigger;
+        }
+        return null;
+    }
+
+    // the top-most visible button of that name
+    public static EventTrigger find(string name)
+    {
+        EventTrigger found = null;
+        foreach (var go in Engine.objects())
+        {
+            if (go.name == name && go.GetComponent<EventTrigger>() && visible(go)) found = go.GetComponent<EventTrigger>();
+        }
+        return found;
+    }
+
+    public static Vector3 center(GameObject go)
+    {
+        var rect = ((RectTransform)go.transform).rect;
+        var p = go.transform.TransformPoint(new Vector3(rect.x + rect.width / 2, rect.y + rect.height / 2));
+        return new Vector3((float)Math.Round(p.x), (float)Math.Round(p.y));
+    }
+
+    static bool visible(GameObject go)
+    {
+        var p = center(go);
+        var unit = go.transform.TransformPoint(Vector3.right) - go.transform.TransformPoint(Vector3.zero);
+        return p.x >= 0 && p.x <= width && p.y >= 0 && p.y <= height && unit.sqrMagnitude > 1e-6f;
+    }
+
+    // each active text and button on screen with its position; with all, each visible image and its colour too
+    public static string show(bool all)
+    {
+        var screen = new StringBuilder();
+        foreach (var go in Engine.objects())
+        {
+            if (go.transform.parent == null && go.name != "app") screen.Append("--- ").Append(go.name).Append(" ---\n");
+            if (!visible(go)) continue;
+            var p = center(go);
+            string where = " (" + p.x + ", " + p.y + ")";
+            var text = go.GetComponent<Text>();
+            var graphic = go.GetComponent<Graphic>();
+            if (text && text.text.Length > 0) screen.Append("text \"").Append(text.text.Replace("\n", " / ")).Append('"').Append(where).Append('\n');
+            var trigger = go.GetComponent<EventTrigger>();
+            if (trigger) screen.Append(trigger.pointerClick != null ? "button " : "area ").Append(go.name).Append(where).Append('\n');
+            else if (all && graphic && !text && graphic.color.a > 0)
+                screen.Append("image ").Append(go.name).Append(where).Append(' ').Append(graphic.color).Append('\n');
+        }
+        return screen.ToString();
+    }
+}

@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 // The host: does Unity's part for the game's scripts. Reads one command a line from standard input:
-//   tap NAME | tap X Y | down X Y | drag X Y | up X Y | scroll Y | wait S | show [all]
+//   tap NAME | tap X Y | down X Y | drag X Y | up X Y | scroll Y | wait S | show [all] | signin on|off
 // Points are screen pixels, origin bottom left (Input.mousePosition); the screen is 1242x2208.
 public static class host
 {
@@ -46,8 +46,9 @@ public static class host
                 break;
             case "tap" when words.Length == 2:
                 var button = find(words[1]);
-                if (!button) return "no button " + words[1] + "\n";
-                tap(center(button.gameObject), button);
+                if (button) tap(center(button.gameObject), button);
+                else if (named(words[1])) tap(center(named(words[1])), null);
+                else return "nothing named " + words[1] + " on screen\n";
                 break;
             case "down" when words.Length == 3:
                 var at = new Vector3(number(1), number(2));
@@ -55,9 +56,7 @@ public static class host
                 frames(1);
                 break;
             case "drag" when words.Length == 3:
-                Input.mousePosition = new Vector3(number(1), number(2));
-                if (pressed) pressed.invoke(pressed.drag);
-                frames(1);
+                drag(new Vector3(number(1), number(2)));
                 break;
             case "up" when words.Length == 3:
                 release(new Vector3(number(1), number(2)));
@@ -68,6 +67,10 @@ public static class host
                 break;
             case "wait" when words.Length == 2:
                 frames(Math.Max(1, (int)Math.Round(number(1) * 60)));
+                break;
+            case "signin" when words.Length == 2:
+                Social.refuseSignIn(words[1] == "off");
+                frames(1);
                 break;
             case "show":
                 frames(1);
@@ -89,7 +92,7 @@ public static class host
                 if (!audio) continue;
                 foreach (var player in new[] { audio.player, audio.soundplayer })
                 {
-                    if (player.played.Count > 0) Console.WriteLine("[sound] " + string.Join(", ", player.played));
+                    if (player.played.Count > 0) Console.WriteLine((player == audio.player ? "[music] " : "[sound] ") + string.Join(", ", player.played));
                     player.played.Clear();
                 }
             }
@@ -110,6 +113,19 @@ public static class host
         Input.touchCount = 1;
         pressed = receiver;
         if (receiver) receiver.invoke(receiver.pointerDown);
+    }
+
+    // a finger moves on through the points between, a drag event and a frame every 40 pixels
+    static void drag(Vector3 to)
+    {
+        Vector3 from = Input.mousePosition;
+        int steps = Math.Max(1, (int)Math.Ceiling(Vector3.Distance(from, to) / 40));
+        for (int i = 1; i <= steps; i++)
+        {
+            Input.mousePosition = from + (to - from) * ((float)i / steps);
+            if (pressed) pressed.invoke(pressed.drag);
+            frames(1);
+        }
     }
 
     // a click where the finger is lifted over what it pressed
@@ -167,6 +183,14 @@ public static class host
         return found;
     }
 
+    // the top-most visible object of that name, for a tap at its centre
+    static GameObject named(string name)
+    {
+        GameObject found = null;
+        foreach (var go in Engine.objects()) if (go.name == name && visible(go)) found = go;
+        return found;
+    }
+
     public static Vector3 center(GameObject go)
     {
         var rect = ((RectTransform)go.transform).rect;
@@ -195,9 +219,9 @@ public static class host
             var graphic = go.GetComponent<Graphic>();
             if (text && text.text.Length > 0) screen.Append("text \"").Append(text.text.Replace("\n", " / ")).Append('"').Append(where).Append('\n');
             var trigger = go.GetComponent<EventTrigger>();
-            if (trigger) screen.Append(trigger.pointerClick != null ? "button " : "area ").Append(go.name).Append(where).Append('\n');
-            else if (all && graphic && !text && graphic.color.a > 0)
-                screen.Append("image ").Append(go.name).Append(where).Append(' ').Append(graphic.color).Append('\n');
+            string colour = all && graphic && !text && graphic.color.a > 0 ? " " + graphic.color : "";
+            if (trigger) screen.Append(trigger.pointerClick != null ? "button " : "area ").Append(go.name).Append(where).Append(colour).Append('\n');
+            else if (colour.Length > 0) screen.Append("image ").Append(go.name).Append(where).Append(colour).Append('\n');
         }
         return screen.ToString();
     }

@@ -83,7 +83,7 @@ namespace UnityEngine
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsInitOnly || field.IsNotSerialized) continue;
+                    if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute))) continue;
                     if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) continue;
                     if (!serializable(field.FieldType)) continue;
                     field.SetValue(to, copyValue(field.GetValue(from), map));

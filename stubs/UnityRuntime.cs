@@ -210,15 +210,15 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip) { played.Add(clip ? clip.name : "null"); }
     }
 
-    // sign-in and leaderboard: the local user signs in unless BRAINZZZ_SIGNIN=refuse
+    // sign-in and leaderboard: the local user signs in, unless the service is told to refuse
     public static class Social
     {
         class LocalUser : SocialPlatforms.ILocalUser
         {
-            public bool authenticated { get; private set; }
+            public bool authenticated { get; set; }
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = Environment.GetEnvironmentVariable("BRAINZZZ_SIGNIN") != "refuse";
+                authenticated = !refused;
                 Console.WriteLine("[sign-in] " + (authenticated ? "signed in" : "refused"));
                 callback(authenticated);
             }
@@ -234,8 +234,16 @@ namespace UnityEngine
             callback(true);
         }
 
+        static bool refused;
+        // refusing signs the local user out too
+        public static void refuseSignIn(bool refuse)
+        {
+            refused = refuse;
+            if (refuse) ((LocalUser)localUser).authenticated = false;
+        }
+
         // a fresh player, signed out
-        public static void reset() { localUser = new LocalUser(); scores.Clear(); }
+        public static void reset() { localUser = new LocalUser(); scores.Clear(); refused = false; }
     }
 
     namespace SocialPlatforms

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using UnityEngine;
@@ -38,10 +37,13 @@ public static class host
     public static string run(string line)
     {
         string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-        float number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+        var numbers = new float[words.Length];
+        bool numeric = true;
+        for (int i = 1; i < words.Length; i++) numeric &= float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i]);
+        float number(int i) => numbers[i];
         switch (words.Length > 0 ? words[0] : "")
         {
-            case "tap" when words.Length == 3:
+            case "tap" when words.Length == 3 && numeric:
                 tap(new Vector3(number(1), number(2)), null);
                 break;
             case "tap" when words.Length == 2:
@@ -50,31 +52,31 @@ public static class host
                 else if (named(words[1])) tap(center(named(words[1])), null);
                 else return "nothing named " + words[1] + " on screen\n";
                 break;
-            case "down" when words.Length == 3:
+            case "down" when words.Length == 3 && numeric:
                 var at = new Vector3(number(1), number(2));
                 press(hit(at), at);
                 frames(1);
                 break;
-            case "drag" when words.Length == 3:
+            case "drag" when words.Length == 3 && numeric:
                 drag(new Vector3(number(1), number(2)));
                 break;
-            case "up" when words.Length == 3:
+            case "up" when words.Length == 3 && numeric:
                 release(new Vector3(number(1), number(2)));
                 frames(1);
                 break;
-            case "scroll" when words.Length == 2:
+            case "scroll" when words.Length == 2 && numeric:
                 scroll(number(1));
                 break;
-            case "wait" when words.Length == 2:
+            case "wait" when words.Length == 2 && numeric:
                 frames(Math.Max(1, (int)Math.Round(number(1) * 60)));
                 break;
-            case "signin" when words.Length == 2:
+            case "signin" when words.Length == 2 && (words[1] == "on" || words[1] == "off"):
                 Social.refuseSignIn(words[1] == "off");
                 frames(1);
                 break;
-            case "show":
+            case "show" when words.Length == 1 || words.Length == 2 && words[1] == "all":
                 frames(1);
-                return show(words.Length > 1 && words[1] == "all");
+                return show(words.Length == 2);
             default:
                 return "unknown command: " + line.Trim() + "\n";
         }
@@ -86,15 +88,12 @@ public static class host
         for (int i = 0; i < count; i++)
         {
             Engine.frame();
-            foreach (var go in Engine.objects())
+            var audio = Audio.sintance;
+            if (!audio) continue;
+            foreach (var player in new[] { audio.player, audio.soundplayer })
             {
-                var audio = go.GetComponent<Audio>();
-                if (!audio) continue;
-                foreach (var player in new[] { audio.player, audio.soundplayer })
-                {
-                    if (player.played.Count > 0) Console.WriteLine((player == audio.player ? "[music] " : "[sound] ") + string.Join(", ", player.played));
-                    player.played.Clear();
-                }
+                if (player.played.Count > 0) Console.WriteLine((player == audio.player ? "[music] " : "[sound] ") + string.Join(", ", player.played));
+                player.played.Clear();
             }
         }
     }

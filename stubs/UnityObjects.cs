@@ -42,7 +42,7 @@ namespace UnityEngine
             copy.name = original.name + "(Clone)";
             foreach (var pair in map)
             {
-                if (pair.Key is Component from && !(from is Transform)) copyFields(from, (Component)pair.Value, map);
+                if (pair.Key is Component from) copyFields(from, (Component)pair.Value, map);
             }
             if (parent) copy.transform.SetParent(parent, instantiateInWorldSpace);
             copy.awakeTree();
@@ -52,15 +52,10 @@ namespace UnityEngine
         static GameObject cloneTree(GameObject original, Dictionary<Object, Object> map)
         {
             var copy = new GameObject(original.name);
-            copy.activeSelfField = original.activeSelfField;
+            copy.activeSelf = original.activeSelf;
             map[original] = copy;
-            Transform from = original.transform, to = copy.transform;
-            to.localPositionField = from.localPositionField;
-            to.localRotation = from.localRotation;
-            to.localScale = from.localScale;
-            ((RectTransform)to).pivot = ((RectTransform)from).pivot;
-            ((RectTransform)to).sizeDelta = ((RectTransform)from).sizeDelta;
-            map[from] = to;
+            Transform to = copy.transform;
+            map[original.transform] = to;
             foreach (var component in original.components)
             {
                 if (component is Transform) continue;
@@ -124,7 +119,6 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelfField = true;
         internal bool keptOnLoad;
 
         public GameObject(string name = "New Game Object")
@@ -135,9 +129,8 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
-        public bool activeSelf => activeSelfField;
-        public bool activeInHierarchy => activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeSelf { get; internal set; } = true;
+        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         internal void attach(Component component)
         {
@@ -168,7 +161,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            activeSelfField = value;
+            activeSelf = value;
             if (activeInHierarchy) awakeTree();
         }
 
@@ -188,14 +181,10 @@ namespace UnityEngine
         internal GameObject gameObjectField;
         public GameObject gameObject => gameObjectField;
         public Transform transform => gameObjectField.transform;
-        public new string name { get => gameObjectField.name; set => gameObjectField.name = value; }
         public T GetComponent<T>() => gameObjectField.GetComponent<T>();
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled = true;
-    }
+    public class Behaviour : Component { }
 
     public class Coroutine { }
     public class YieldInstruction { }
@@ -226,16 +215,15 @@ namespace UnityEngine
     {
         internal Transform parentField;
         internal readonly List<Transform> children = new List<Transform>();
-        internal Vector3 localPositionField;
+        public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Vector3 localPosition { get => localPositionField; set => localPositionField = value; }
         public Transform parent { get => parentField; set => SetParent(value); }
         public Transform root => parentField == null ? this : parentField.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public Vector3 position { get => parentField == null ? localPositionField : parentField.TransformPoint(localPositionField); }
+        public Vector3 position { get => parentField == null ? localPosition : parentField.TransformPoint(localPosition); }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
@@ -249,7 +237,7 @@ namespace UnityEngine
             else Engine.roots.Add(gameObject);
             if (worldPositionStays)
             {
-                localPositionField = newParent == null ? world : newParent.InverseTransformPoint(world);
+                localPosition = newParent == null ? world : newParent.InverseTransformPoint(world);
                 localRotation = Quaternion.Euler(0, 0, worldAngle - (newParent == null ? 0 : newParent.angle()));
                 Vector3 parentScale = newParent == null ? Vector3.one : newParent.scale();
                 localScale = new Vector3(divide(worldScale.x, parentScale.x), divide(worldScale.y, parentScale.y), divide(worldScale.z, parentScale.z));
@@ -258,10 +246,9 @@ namespace UnityEngine
 
         public void SetAsLastSibling()
         {
-            var siblings = parentField != null ? parentField.children : null;
-            if (siblings == null) return;
-            siblings.Remove(this);
-            siblings.Add(this);
+            if (parentField == null) return;
+            parentField.children.Remove(this);
+            parentField.children.Add(this);
         }
 
         float angle() => localRotation.eulerAngles.z + (parentField == null ? 0 : parentField.angle());
@@ -278,13 +265,13 @@ namespace UnityEngine
             var scaled = new Vector3(point.x * localScale.x, point.y * localScale.y, point.z * localScale.z);
             double radians = localRotation.eulerAngles.z * Math.PI / 180;
             float cos = (float)Math.Cos(radians), sin = (float)Math.Sin(radians);
-            var local = new Vector3(scaled.x * cos - scaled.y * sin, scaled.x * sin + scaled.y * cos, scaled.z) + localPositionField;
+            var local = new Vector3(scaled.x * cos - scaled.y * sin, scaled.x * sin + scaled.y * cos, scaled.z) + localPosition;
             return parentField == null ? local : parentField.TransformPoint(local);
         }
 
         public Vector3 InverseTransformPoint(Vector3 point)
         {
-            Vector3 inParent = (parentField == null ? point : parentField.InverseTransformPoint(point)) - localPositionField;
+            Vector3 inParent = (parentField == null ? point : parentField.InverseTransformPoint(point)) - localPosition;
             double radians = -localRotation.eulerAngles.z * Math.PI / 180;
             float cos = (float)Math.Cos(radians), sin = (float)Math.Sin(radians);
             return new Vector3((inParent.x * cos - inParent.y * sin) / localScale.x, (inParent.x * sin + inParent.y * cos) / localScale.y, inParent.z / localScale.z);

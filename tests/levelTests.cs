@@ -46,7 +46,7 @@ public class levelTests : play
                     foreach (DictionaryEntry path in (IDictionary)field(link, "solution"))
                         foreach (var cell in (IList)path.Value) Assert.True(cells.Add(cell));
                     Assert.Equal((int)field(link, "rows") * (int)field(link, "columns"), cells.Count);
-                    Assert.True(((IDictionary)field(link, "solution")).Count <= 9);
+                    Assert.NotNull(Resources.Load("color" + ((IDictionary)field(link, "solution")).Count, typeof(AudioClip)));
                 }
             }
         }

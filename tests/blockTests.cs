@@ -88,7 +88,7 @@ public class blockTests : play
     {
         open("game2");
         var shapes = System.Array.ConvertAll(board.candidates, c => c.shapeIdx);
-        drop(0, 0, 2);
+        drop(0, 3, 3);
         int score = board.myscore, blocks = blocksOnBoard();
         PlayerPrefs.Save();
         Engine.reset();

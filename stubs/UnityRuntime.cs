@@ -37,9 +37,8 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture.name };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect, name = texture.name };
     }
 
     // src/Assets/Resources, copied beside the build: a file of that name, whatever its extension
@@ -200,13 +199,12 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool isPlaying { get; private set; }
         public readonly List<string> played = new List<string>();
 
-        public void Play() { isPlaying = true; played.Add((clip ? clip.name : "null") + (loop ? " (loop)" : "")); }
-        public void Pause() { isPlaying = false; played.Add("pause"); }
-        public void UnPause() { isPlaying = clip; played.Add("unpause"); }
-        public void Stop() { isPlaying = false; played.Add("stop"); }
+        public void Play() { played.Add((clip ? clip.name : "null") + (loop ? " (loop)" : "")); }
+        public void Pause() { played.Add("pause"); }
+        public void UnPause() { played.Add("unpause"); }
+        public void Stop() { played.Add("stop"); }
         public void PlayOneShot(AudioClip clip) { played.Add(clip ? clip.name : "null"); }
     }
 

@@ -13,7 +13,7 @@ public static class levelgen
     public static void Main(string[] args)
     {
         Directory.CreateDirectory(args[0]);
-        write(Path.Combine(args[0], "unityfill.txt"), new[] { 500, 500, 500, 500, 50 }, fill, "ABBBCBDB");
+        write(Path.Combine(args[0], "unityfill.txt"), new[] { 500, 500, 500, 500, 50 }, fill, "BAABDBCB");
         write(Path.Combine(args[0], "unityline.txt"), new[] { 240, 240, 240, 240, 240 }, line, "(1:2)(0:1)(2:1)(0:0)(2:0)*1-4=4-3=3-2=2-5=5-1");
         write(Path.Combine(args[0], "unitylink.txt"), new[] { 250, 400, 400, 400, 400 }, link, null);
     }

@@ -50,7 +50,7 @@ public class levelTests : play
                 }
             }
         }
-        Assert.Equal("ABBBCBDB", level("unityfill", 0));
+        Assert.Equal("BAABDBCB", level("unityfill", 0));
     }
 
     [Fact]

@@ -27,12 +27,13 @@ public class puzzleTests : play
     }
 
     [Fact]
-    public void fill_first_level_shows_the_hand_and_a_path_through_every_cell_wins()
+    public void fill_first_level_shows_the_hand_and_following_it_wins()
     {
         open("game1", 0);
         Assert.Single(where("tutor(Clone)"));
         host.run("wait 1");
-        trace(where("dot(Clone)"));
+        var end = where("dot(Clone)")[3];   // the hand's route: the cell above the last, then right, down and left to it
+        trace(new[] { end + new Vector3(0, 190), end + new Vector3(190, 190), end + new Vector3(190, 0), end });
         Assert.Empty(where("tutor(Clone)"));
         host.run("wait 1");
         Assert.Equal("Easy - 1", find<winscp>().title.text);

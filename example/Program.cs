@@ -44,12 +44,13 @@ public static class host
         switch (words.Length > 0 ? words[0] : "")
         {
             case "tap" when words.Length == 3 && numeric:
-                tap(new Vector3(number(1), number(2)), null);
+                tap(new Vector3(number(1), number(2)));
                 break;
             case "tap" when words.Length == 2:
                 var button = find(words[1]);
-                if (button) tap(center(button.gameObject), button);
-                else if (named(words[1])) tap(center(named(words[1])), null);
+                if (button && hit(center(button.gameObject)) != button) return words[1] + " is covered\n";
+                if (button) tap(center(button.gameObject));
+                else if (named(words[1])) tap(center(named(words[1])));
                 else return "nothing named " + words[1] + " on screen\n";
                 break;
             case "down" when words.Length == 3 && numeric:
@@ -98,11 +99,11 @@ public static class host
         }
     }
 
-    static void tap(Vector3 at, EventTrigger receiver)
+    static void tap(Vector3 at)
     {
-        press(receiver ?? hit(at), at);
+        press(hit(at), at);
         frames(1);
-        release(at, receiver != null);
+        release(at);
         frames(1);
     }
 
@@ -128,7 +129,7 @@ public static class host
     }
 
     // a click where the finger is lifted over what it pressed
-    static void release(Vector3 at, bool named = false)
+    static void release(Vector3 at)
     {
         Input.mousePosition = at;
         Input.touchCount = 0;
@@ -136,7 +137,7 @@ public static class host
         pressed = null;
         if (!receiver) return;
         receiver.invoke(receiver.pointerUp);
-        if (receiver && receiver.gameObject.activeInHierarchy && (named || hit(at) == receiver))
+        if (receiver && receiver.gameObject.activeInHierarchy && hit(at) == receiver)
             receiver.invoke(receiver.pointerClick);
     }
 

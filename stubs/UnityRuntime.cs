@@ -116,7 +116,13 @@ namespace UnityEngine
         }
         public static int targetFrameRate;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
+        // the machine's own language, as LANG sets the current UI culture
+        public static SystemLanguage systemLanguage => System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName switch
+        {
+            "ko" => SystemLanguage.Korean,
+            "zh" => SystemLanguage.ChineseTraditional,
+            _ => SystemLanguage.English,
+        };
         public static string identifier => "com.brainzzz.puzzle";
     }
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -67,6 +68,20 @@ public class menuTests : play
         Assert.DoesNotContain("[music] bgm", printed.ToString().Substring(printed.ToString().LastIndexOf("[sign-in]")));
         run("tap close", "wait 1", "tap settings", "wait 1", "tap music");
         Assert.Contains("[music] bgm (loop)", printed.ToString().Substring(printed.ToString().LastIndexOf("[sign-in]")));
+    }
+
+    [Fact]
+    public void a_first_run_speaks_the_machines_language_and_a_chosen_one_is_kept()
+    {
+        CultureInfo.CurrentUICulture = new CultureInfo("ko-KR");
+        Engine.reset();
+        host.boot();
+        Assert.Contains("text \"채우기\" (621, 1854)", run("wait 1"));
+        run("tap settings", "wait 1", "tap english", "tap close", "wait 1");
+        PlayerPrefs.Save();
+        Engine.reset();
+        host.boot();
+        Assert.Contains("text \"Fill\" (621, 1854)", run("wait 1"));
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -18,6 +19,7 @@ public abstract class play : IDisposable
         Social.reset();
         Application.persistentDataPath = folder;
         UnityEngine.Random.InitState(7);
+        CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;   // English, whatever the machine's language
         Console.SetOut(printed);
         host.boot();
     }

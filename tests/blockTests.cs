@@ -176,6 +176,10 @@ public class blockTests : play
     [Fact]
     public void a_new_set_with_no_shape_that_fits_has_one_replaced_by_one_that_does()
     {
+        saved(System.Linq.Enumerable.Range(0, 64), 0, 0, 0);
+        open("game2");
+        Assert.True(board.createRandomShape(0, true));
+
         nearlyFull(false);
         open("game2");
         typeof(gameBoard).GetField("shapeQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new List<int> { 18, 18, 18 });

@@ -28,7 +28,6 @@ public class blocks : MonoBehaviour {
 		if(isGameEnd()){//no existing move possible, replace one with simple
 			int it=UnityEngine.Random.Range(0,totalcands);
 			int col=board.candidates[it].headnode.origColor;
-			Destroy(board.candidates[it].gameObject);
 			List<int> targets=new List<int>();
 			for(int i=0;i<19;i++){
 				List<intPoint> probe=board.getShaoe(i);
@@ -40,6 +39,7 @@ public class blocks : MonoBehaviour {
 			foreach(var j in targets){
 				triShape test=board.createCertainShape(j,col);
 				if(board.canUse(test)){
+					Destroy(board.candidates[it].gameObject);
 					board.candidates[it]=test;
 					break;
 				}
@@ -55,6 +55,7 @@ public class blocks : MonoBehaviour {
 			skDelay.wait(0.25f),
 			skCallfunc.create(()=>{		
 				allowAction=true;
+				if(isGameEnd()) onNoMove();
 			})
 		}));
 		allowAction=false;

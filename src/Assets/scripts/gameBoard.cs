@@ -579,7 +579,7 @@ public class gameBoard : MonoBehaviour
                             diverse.Add(i);
                 }
             }
-            else
+            if (diverse.Count <= 0) // nothing fits: any shape, the game end follows
             {
                 for (int i = 0; i < 19; i++)
                     for (int j = 0; j < triShape.getWeight(i); j++)

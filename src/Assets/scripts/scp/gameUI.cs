@@ -55,7 +55,7 @@ public class gameUI : MonoBehaviour
                 Transform copy = game.clone(scp.transform);
                 copy.localScale = Vector3.one * 0.6f;
                 copy.localPosition = new Vector3(-179, 542);
-                transform.GetComponent<shadow>().transform.SetAsLastSibling();
+                transform.GetComponent<shadow>().shad.transform.SetAsLastSibling();
             })));
         });
         utEvent.attachEvent(macros.watch_ok, game.cleanse);

@@ -20,9 +20,7 @@ public class diffscp : MonoBehaviour
     private List<GameObject> reusables = new List<GameObject>();
 
     private float border = 0;
-    public float Border { get => Border1; }
-
-    public float Border1 { get => border; }
+    public float Border { get => border; }
 
     // Start is called before the first frame update
     void Start()

@@ -27,8 +27,7 @@ public class Ads : MonoBehaviour {
 	public bool showFSA2(){
 		if (Monetization.IsReady (fsaid))
 		{
-			ShowAdPlacementContent ad = null;
-			ad = Monetization.GetPlacementContent (fsaid) as ShowAdPlacementContent;
+			ShowAdPlacementContent ad = Monetization.GetPlacementContent (fsaid) as ShowAdPlacementContent;
 			if (ad != null)
 			{
 				ad.Show ();
@@ -48,8 +47,7 @@ public class Ads : MonoBehaviour {
 	public bool showRewardVideo(){
 		if (Monetization.IsReady (vidid))
 		{
-			ShowAdPlacementContent ad = null;
-			ad = Monetization.GetPlacementContent (vidid) as ShowAdPlacementContent;
+			ShowAdPlacementContent ad = Monetization.GetPlacementContent (vidid) as ShowAdPlacementContent;
 			if (ad != null )
 			{
 				ad.Show (AdFinished);

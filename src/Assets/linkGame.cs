@@ -322,8 +322,7 @@ public class linkGame : gameNode
         float tw = udist*columns+30;
         float th = udist*rows+30;
         Rect rc = GetComponent<RectTransform>().rect;
-        float factor = 1f;
-        factor = rc.width/tw;
+        float factor = rc.width/tw;
         factor = Mathf.Min(factor,rc.height/th);
         parent.localScale = Vector3.one*factor;
     }

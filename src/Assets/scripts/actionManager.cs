@@ -173,7 +173,7 @@ public class skFade:skActionInterval{
 			isDone=true;
 		}
 		else{
-			color.a=(toAlpha-fromAlpha)*tweenfunc(time/duration)+fromAlpha;;
+			color.a=(toAlpha-fromAlpha)*tweenfunc(time/duration)+fromAlpha;
 			my.color=color;
 		}
 	}

@@ -102,7 +102,7 @@ public class levelgame : MonoBehaviour
         utEvent.attachEvent(macros.gevent_nextgame, newgame);
         utEvent.attachEvent(macros.bevent_gover, delegate(){
             bool sucend = playdata.gamewin();
-            GameObject go = Instantiate(win1, transform, false);
+            Instantiate(win1, transform, false);
             GetComponent<shadow>().shad.transform.SetAsLastSibling();
             if(!sucend) {
                 return;

@@ -130,7 +130,6 @@ public class gameBoard : MonoBehaviour
                 if (board[nidx])
                 {
                     var org_scale = board[nidx].transform.localScale;
-                    var pos = gamedef.grid2pos(row, col);
                     actionManager.run(board[nidx].gameObject, skSequence.create(new skAction[] {
                     skDelay.wait(UnityEngine.Random.Range(0.1f, 0.2f)),
                     skScale.to(0.15f, org_scale, org_scale*1.2f),
@@ -149,7 +148,6 @@ public class gameBoard : MonoBehaviour
                 if (board[nidx])
                 {
                     var org_scale = board[nidx].transform.localScale;
-                    var pos = gamedef.grid2pos(row, col);
                     actionManager.run(board[nidx].gameObject, skSequence.create(new skAction[] {
                     skDelay.wait(UnityEngine.Random.Range(0.1f, 0.2f)),
                     skScale.to(0.15f, org_scale, org_scale*1.2f),
@@ -267,9 +265,9 @@ public class gameBoard : MonoBehaviour
         pos += shape.headnode.transform.localPosition;  // in board frame
 
         var offset = pos - gamedef.grid2pos(new intPoint(-50, -50));   // [-50,-50] as origin
-        int r = (int)Mathf.FloorToInt(offset.y / GRID_HEIGHT) - 50, r2 = (pos.y - gamedef.grid2pos(r, 0).y) > GRID_HEIGHT / 2 ? r + 1 : r;
+        int r = Mathf.FloorToInt(offset.y / GRID_HEIGHT) - 50, r2 = (pos.y - gamedef.grid2pos(r, 0).y) > GRID_HEIGHT / 2 ? r + 1 : r;
         int dr = r == r2 ? 1 : -1;
-        int c = (int)Mathf.FloorToInt(offset.x / GRID_WIDTH) - 50, c2 = (pos.x - gamedef.grid2pos(0, c).x) > GRID_WIDTH / 2 ? c + 1 : c;
+        int c = Mathf.FloorToInt(offset.x / GRID_WIDTH) - 50, c2 = (pos.x - gamedef.grid2pos(0, c).x) > GRID_WIDTH / 2 ? c + 1 : c;
         int dc = c == c2 ? 1 : -1;
         for (int i = 0; i < 2; ++i)
         {
@@ -310,11 +308,11 @@ public class gameBoard : MonoBehaviour
             foreach (var pr in shape.grids)
             {
                 intPoint p = pr.Value;
-                int rows = p.row + pt.row, cols = p.column + pt.column;
-                if (gamedef.isValid(rows, cols) && backg[rows*8+cols])
+                int row = p.row + pt.row, column = p.column + pt.column;
+                if (gamedef.isValid(row, column) && backg[row*8+column])
                 {
-                    backg[rows*8+cols].color = col_half;
-                    board[rows*8+cols] = shape.headnode;
+                    backg[row*8+column].color = col_half;
+                    board[row*8+column] = shape.headnode;
                 }
             }
 
@@ -323,10 +321,10 @@ public class gameBoard : MonoBehaviour
             foreach (var pr in shape.grids)
             {
                 intPoint p = pr.Value;
-                int rows = p.row + pt.row, cols = p.column + pt.column;
-                if (gamedef.isValid(rows, cols))
+                int row = p.row + pt.row, column = p.column + pt.column;
+                if (gamedef.isValid(row, column))
                 {
-                    board[rows*8+cols] = null;
+                    board[row*8+column] = null;
                 }
             }
             foreach (int r in fins[0])
@@ -620,7 +618,7 @@ public class gameBoard : MonoBehaviour
 
     public triShape createCertainShape(int shape, int coloridx)   // create in straight board
     {
-        var col = (nights[coloridx]);
+        var col = nights[coloridx];
         int[,] sps = triShape.validShapes[shape];
         var shapeobj = Instantiate(pfshape, this.transform, false);
         triShape sp = shapeobj.AddComponent<triShape>();
@@ -639,13 +637,13 @@ public class gameBoard : MonoBehaviour
                 sp.headnode = tri;
             next.transform.localPosition = new Vector3(GRID_WIDTH * p.column, GRID_HEIGHT * p.row);
 
-            rmax = Mathf.Max(rmax, p.column);
-            cmax = Mathf.Max(cmax, p.row);
-            rmin = Mathf.Min(rmin, p.column);
-            cmin = Mathf.Min(cmin, p.row);
+            cmax = Mathf.Max(cmax, p.column);
+            rmax = Mathf.Max(rmax, p.row);
+            cmin = Mathf.Min(cmin, p.column);
+            rmin = Mathf.Min(rmin, p.row);
         }
 
-        var center = new Vector3(GRID_WIDTH / 2 * (rmax + rmin), GRID_HEIGHT / 2 * (cmax + cmin));
+        var center = new Vector3(GRID_WIDTH / 2 * (cmax + cmin), GRID_HEIGHT / 2 * (rmax + rmin));
         foreach (var tri in sp.grids)
         {
             tri.Key.transform.localPosition -= center;

@@ -29,7 +29,7 @@ public class blocks : MonoBehaviour {
 			int it=UnityEngine.Random.Range(0,totalcands);
 			int col=board.candidates[it].headnode.origColor;
 			List<int> targets=new List<int>();
-			for(int i=0;i<19;i++){
+			for(int i=0;i<triShape.totalShapes;i++){
 				List<intPoint> probe=board.getShaoe(i);
 				if(board.canUse(probe)){
 					targets.Add(i);

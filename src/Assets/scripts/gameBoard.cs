@@ -14,9 +14,9 @@ public class gameBoard : MonoBehaviour
 
     public int myscore;
 
-    private trigrid[] board = new trigrid[8 * 8];
+    private trigrid[] board = new trigrid[gamedef.rows * gamedef.columns];
 
-    Image[] backg = new Image[8 * 8];
+    Image[] backg = new Image[gamedef.rows * gamedef.columns];
 
     public triShape[] candidates = new triShape[3];
 
@@ -39,11 +39,11 @@ public class gameBoard : MonoBehaviour
     {
         var shape = Instantiate(pfshape, parent, false).transform;
 
-        for (int row = 0; row < 8; ++row)
+        for (int row = 0; row < gamedef.rows; ++row)
         {
-            for (int col = 0; col < 8; ++col)
+            for (int col = 0; col < gamedef.columns; ++col)
             {
-                var nidx = row * 8 + col;
+                var nidx = row * gamedef.columns + col;
                 // background first
                 var grid = Instantiate(pftrigon, shape, false);
                 grid.transform.localPosition = gamedef.grid2pos(row, col);
@@ -63,12 +63,12 @@ public class gameBoard : MonoBehaviour
         Color brd = board_day;
 
         // clear board
-        for (int row = 0; row < 8; row++)
+        for (int row = 0; row < gamedef.rows; row++)
         {
-            for (int col = 0; col < 8; col++)
+            for (int col = 0; col < gamedef.columns; col++)
             {
                 intPoint pt = new intPoint(row, col);
-                int nidx = row * 8 + col;
+                int nidx = row * gamedef.columns + col;
                 if (backg[nidx] == null)
                 {
                     // board background color
@@ -101,15 +101,15 @@ public class gameBoard : MonoBehaviour
     public float gameOver()
     {
         Color sd = new Color(150f / 255, 150f / 255, 150f / 255);
-        for (int row = 0; row < 8; ++row)
+        for (int row = 0; row < gamedef.rows; ++row)
         {
-            for (int col = 0; col < 8; ++col)
+            for (int col = 0; col < gamedef.columns; ++col)
             {
-                var nidx = row * 8 + col;
+                var nidx = row * gamedef.columns + col;
                 if (board[nidx])
                 {
                     actionManager.run(board[nidx].gameObject, skSequence.create(new skAction[] {
-                    skDelay.wait(0.35f + (8-row-1) * 0.3f),
+                    skDelay.wait(0.35f + (gamedef.rows-row-1) * 0.3f),
                     skTint.create(sd),
                     skDelay.wait(0.3f * (row+1))
                 }));
@@ -122,11 +122,11 @@ public class gameBoard : MonoBehaviour
     public void cleanse()
     {
         cleansed = true;
-        for (int row = 0; row < 8; ++row)
+        for (int row = 0; row < gamedef.rows; ++row)
         {
             for (int col = 3; col < 5; ++col)
             {
-                var nidx = row * 8 + col;
+                var nidx = row * gamedef.columns + col;
                 if (board[nidx])
                 {
                     var org_scale = board[nidx].transform.localScale;
@@ -142,9 +142,9 @@ public class gameBoard : MonoBehaviour
 
         for (int row = 3; row < 5; ++row)
         {
-            for (int col = 0; col < 8; ++col)
+            for (int col = 0; col < gamedef.columns; ++col)
             {
-                var nidx = row * 8 + col;
+                var nidx = row * gamedef.columns + col;
                 if (board[nidx])
                 {
                     var org_scale = board[nidx].transform.localScale;
@@ -179,11 +179,11 @@ public class gameBoard : MonoBehaviour
             myscore = data.score;
 
             // load board
-            for (int i = 0, cnt = 8 * 8; i < cnt && i < data.board.Length; ++i)
+            for (int i = 0, cnt = gamedef.rows * gamedef.columns; i < cnt && i < data.board.Length; ++i)
             {
-                if (data.board[i] > 0 && gamedef.isValid(i / 8, i % 8))
+                if (data.board[i] > 0 && gamedef.isValid(i / gamedef.columns, i % gamedef.columns))
                 {
-                    intPoint pt = new intPoint(i / 8, i % 8);
+                    intPoint pt = new intPoint(i / gamedef.columns, i % gamedef.columns);
                     int ccidx = ((data.board[i] - 1) % grcolors + grcolors) % grcolors;
                     var obj = Instantiate(pftrigon, this.transform, false);
                     trigrid grid = obj.AddComponent<trigrid>();
@@ -199,7 +199,7 @@ public class gameBoard : MonoBehaviour
             {
                 var sid = scids_y_cids[i * 2];
                 var cid = ((scids_y_cids[i * 2 + 1] % grcolors) + grcolors) % grcolors;
-                if (sid >= 0 && sid < 19)
+                if (sid >= 0 && sid < triShape.totalShapes)
                 {
                     var sh = createCertainShape(sid, cid);
                     candidates[i] = sh;
@@ -220,15 +220,15 @@ public class gameBoard : MonoBehaviour
     {
         gamedata gdata = new gamedata();
         gdata.score = myscore;
-        gdata.board = new int[8 * 8];
-        for (int row = 0; row < 8; ++row)
+        gdata.board = new int[gamedef.rows * gamedef.columns];
+        for (int row = 0; row < gamedef.rows; ++row)
         {
-            for (int col = 0; col < 8; ++col)
+            for (int col = 0; col < gamedef.columns; ++col)
             {
-                if (board[row * 8 + col] == null)
-                    gdata.board[row * 8 + col] = 0;
+                if (board[row * gamedef.columns + col] == null)
+                    gdata.board[row * gamedef.columns + col] = 0;
                 else
-                    gdata.board[row * 8 + col] = board[row * 8 + col].origColor + 1;
+                    gdata.board[row * gamedef.columns + col] = board[row * gamedef.columns + col].origColor + 1;
             }
         }
 
@@ -309,10 +309,10 @@ public class gameBoard : MonoBehaviour
             {
                 intPoint p = pr.Value;
                 int row = p.row + pt.row, column = p.column + pt.column;
-                if (gamedef.isValid(row, column) && backg[row*8+column])
+                if (gamedef.isValid(row, column) && backg[row*gamedef.columns+column])
                 {
-                    backg[row*8+column].color = col_half;
-                    board[row*8+column] = shape.headnode;
+                    backg[row*gamedef.columns+column].color = col_half;
+                    board[row*gamedef.columns+column] = shape.headnode;
                 }
             }
 
@@ -324,23 +324,23 @@ public class gameBoard : MonoBehaviour
                 int row = p.row + pt.row, column = p.column + pt.column;
                 if (gamedef.isValid(row, column))
                 {
-                    board[row*8+column] = null;
+                    board[row*gamedef.columns+column] = null;
                 }
             }
             foreach (int r in fins[0])
             {
-                for (int i = 0; i < 8; ++i)
+                for (int i = 0; i < gamedef.columns; ++i)
                 {
-                    if (board[r*8+i] != null)
-                        board[r*8+i].setColor(col);
+                    if (board[r*gamedef.columns+i] != null)
+                        board[r*gamedef.columns+i].setColor(col);
                 }
             }
             foreach (int c in fins[1])
             {
-                for (int i = 0; i < 8; ++i)
+                for (int i = 0; i < gamedef.rows; ++i)
                 {
-                    if (gamedef.isValid(i,c) && board[i*8+c]!=null)
-                        board[i*8+c].setColor(col);
+                    if (gamedef.isValid(i,c) && board[i*gamedef.columns+c]!=null)
+                        board[i*gamedef.columns+c].setColor(col);
                 }
             }
             
@@ -360,7 +360,7 @@ public class gameBoard : MonoBehaviour
 
             pr.Key.transform.SetParent(this.transform);
             pr.Key.transform.localPosition = gamedef.modifiedpos(np);
-            board[row*8+col] = pr.Key;
+            board[row*gamedef.columns+col] = pr.Key;
             
             arr.Add(np);
         }
@@ -406,9 +406,9 @@ public class gameBoard : MonoBehaviour
                 }
             }
             // remove all block at matched row in get
-            for (int i = 0; i < 8; ++i)
+            for (int i = 0; i < gamedef.columns; ++i)
             {
-                var nidx = r * 8 + i;
+                var nidx = r * gamedef.columns + i;
                 if (board[nidx])
                 {
                     dt = 0.02f * Mathf.Abs(i - matchrow);
@@ -433,9 +433,9 @@ public class gameBoard : MonoBehaviour
                 }
             }
             // remove all block at matched column in get
-            for (int i = 0; i < 8; ++i)
+            for (int i = 0; i < gamedef.rows; ++i)
             {
-                var nidx = i * 8 + c;
+                var nidx = i * gamedef.columns + c;
                 if (gamedef.isValid(i, c) && board[nidx])
                 {
                     dt = 0.02f * Mathf.Abs(i - matchcol);
@@ -457,12 +457,12 @@ public class gameBoard : MonoBehaviour
     {
         List<int>[] res = { new List<int>(), new List<int>(), new List<int>() };
         // check row / column
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < gamedef.rows; i++)
         {
             bool full = true;
-            for (int j = 0; j < 8; j++)
+            for (int j = 0; j < gamedef.columns; j++)
             {
-                if (board[i*8+j] == null)
+                if (board[i*gamedef.columns+j] == null)
                 {
                     full = false;
                     break;
@@ -473,12 +473,12 @@ public class gameBoard : MonoBehaviour
                 res[0].Add(i);
             }
         }
-        for (int j = 0; j < 8; j++)
+        for (int j = 0; j < gamedef.columns; j++)
         {
             bool full = true;
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < gamedef.rows; i++)
             {
-                if (board[i*8+j] == null)
+                if (board[i*gamedef.columns+j] == null)
                 {
                     full = false;
                     break;
@@ -526,9 +526,9 @@ public class gameBoard : MonoBehaviour
 
     public bool canUse(List<intPoint> arr)
     {
-        for (int i = 0; i < 8; ++i)
+        for (int i = 0; i < gamedef.rows; ++i)
         {
-            for (int j = 0; j < 8; ++j)
+            for (int j = 0; j < gamedef.columns; ++j)
             {
                 if (canPlace(arr, new intPoint(i, j)))
                     return true;
@@ -544,13 +544,13 @@ public class gameBoard : MonoBehaviour
         foreach (var pt in arr)
         {
             int nr = pt.row + at.row, nc = pt.column + at.column;
-            if (!gamedef.isValid(nr, nc) || board[nr * 8 + nc] != null)
+            if (!gamedef.isValid(nr, nc) || board[nr * gamedef.columns + nc] != null)
                 return false;
         }
         return true;
     }
 
-    const float GRID_WIDTH = 118, GRID_HEIGHT = 118;
+    const float GRID_WIDTH = gamedef.gridWidth, GRID_HEIGHT = gamedef.gridHeight;
     public List<intPoint> getShaoe(int q)
     {
         int[,] sps = triShape.validShapes[q];
@@ -570,7 +570,7 @@ public class gameBoard : MonoBehaviour
             List<int> diverse = new List<int>();
             if (usable) // can fit in current board
             {
-                for (int i = 0; i < 19; i++)
+                for (int i = 0; i < triShape.totalShapes; i++)
                 {
                     if (canUse(getShaoe(i)))
                         for (int j = 0; j < triShape.getWeight(i); j++)
@@ -579,7 +579,7 @@ public class gameBoard : MonoBehaviour
             }
             if (diverse.Count <= 0) // nothing fits: any shape, the game end follows
             {
-                for (int i = 0; i < 19; i++)
+                for (int i = 0; i < triShape.totalShapes; i++)
                     for (int j = 0; j < triShape.getWeight(i); j++)
                         diverse.Add(i);
             }
@@ -600,7 +600,7 @@ public class gameBoard : MonoBehaviour
 
         if (colorQueue.Count <= 0)
         {
-            for (int j = 0; j < 7; ++j)
+            for (int j = 0; j < grcolors; ++j)
                 colorQueue.Add(j);
             utList.Shuffle(colorQueue);
         }

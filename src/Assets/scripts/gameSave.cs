@@ -52,7 +52,7 @@ public class gameSave
         }
 
         var dt = new gamedata();   // empty data
-        dt.board = new int[8 * 8];
+        dt.board = new int[gamedef.rows * gamedef.columns];
         return dt;
     }
 

@@ -39,7 +39,7 @@ public class levelTests : play
                         Assert.True(drawn.Add((System.Math.Min(from, to), System.Math.Max(from, to))));
                         Assert.True(e == 0 || number(edges[e - 1], "nextpt") == from);
                     }
-                    if (i == 0) Assert.Equal(5, count(line, "temp"));
+                    if (i == 0) Assert.Equal(5, count(line, "dots"));
                 } else {
                     var link = load<linkGame>(text);
                     var cells = new HashSet<object>();

@@ -9,7 +9,7 @@ public class lineGame:gameNode{
     float midrow,midcol;
     List<lineIndex> board=new List<lineIndex>();
     List<lineIndex> moves=new List<lineIndex>();
-    List<bpoint> temp=new List<bpoint>();
+    List<bpoint> dots=new List<bpoint>();
     Transform baseNode,pathNode,tryNode,dotNode;
 
     public GameObject pfdot,pfpath;
@@ -24,19 +24,19 @@ public class lineGame:gameNode{
         moves.Clear();
         maxrow=maxcol=-99;
         minrow=mincol=99;
-        var a=game.Split('*');
-        var b=a[a.Length-2].Split('(',')');
-        var c=a[a.Length-1].Split('-','=');
-        for(int i=0;i+1<c.Length;i+=2){
-            board.Add(new lineIndex(int.Parse(c[i])-1,int.Parse(c[i+1])-1));
+        var sections=game.Split('*');
+        var points=sections[sections.Length-2].Split('(',')');
+        var edges=sections[sections.Length-1].Split('-','=');
+        for(int i=0;i+1<edges.Length;i+=2){
+            board.Add(new lineIndex(int.Parse(edges[i])-1,int.Parse(edges[i+1])-1));
         }
-        temp.Clear();
-        for(int i=0;i+1<b.Length;i+=2){
-            var d=b[i+1].Split(':');
-            int row=int.Parse(d[1]),colum=int.Parse(d[0]);
+        dots.Clear();
+        for(int i=0;i+1<points.Length;i+=2){
+            var xy=points[i+1].Split(':');
+            int row=int.Parse(xy[1]),colum=int.Parse(xy[0]);
             maxrow=Mathf.Max(maxrow,row);maxcol=Mathf.Max(maxcol,colum);
             minrow=Mathf.Min(minrow,row);mincol=Mathf.Min(mincol,colum);
-            temp.Add(new bpoint(row,colum));
+            dots.Add(new bpoint(row,colum));
         }
         rows=maxrow-minrow+1;columns=maxcol-mincol+1;
         midrow=0.5f*(maxrow+minrow);midcol=0.5f*(maxcol+mincol);
@@ -74,16 +74,16 @@ public class lineGame:gameNode{
         float uvdist=(rect.height-100f)/rows;
         udist=Mathf.Min(uhdist,uvdist);
 
-        for(int i=0;i<temp.Count;i++){
-            var a=Instantiate(pfdot,dotNode,false);
-            a.GetComponent<Image>().color=new Color(255f/255f, 133f/255f, 11f/255f);
-            a.transform.localPosition=grid2pos(temp[i]);
+        for(int i=0;i<dots.Count;i++){
+            var dot=Instantiate(pfdot,dotNode,false);
+            dot.GetComponent<Image>().color=new Color(255f/255f, 133f/255f, 11f/255f);
+            dot.transform.localPosition=grid2pos(dots[i]);
             if(playdata.sdiff+playdata.sgame==0){
                 float[] angle=new float[]{90f,162f,18f,234f,306f};
                 float ag=angle[i]*Mathf.PI/180;
-                a.transform.localPosition=new Vector3(500f*Mathf.Cos(ag),500*Mathf.Sin(ag));
+                dot.transform.localPosition=new Vector3(500f*Mathf.Cos(ag),500*Mathf.Sin(ag));
             }
-            a.transform.localScale=Vector3.one*0.36f;
+            dot.transform.localScale=Vector3.one*0.36f;
         }
         for(int i=0;i<board.Count;i++){
             Vector3 from=dotNode.GetChild(board[i].prevpt).localPosition;
@@ -105,7 +105,7 @@ public class lineGame:gameNode{
                 touchIndex=-1;
                 Vector3 p3=parent.InverseTransformPoint(Input.mousePosition);
                 float minDist=touchThreshold+0.1f;
-                for(int i=0;i<temp.Count;i++){
+                for(int i=0;i<dots.Count;i++){
                     float dist=Vector3.Distance(p3,dotNode.transform.GetChild(i).localPosition);
                     if(dist<minDist){
                         minDist=dist;
@@ -150,7 +150,7 @@ public class lineGame:gameNode{
         drawTrying();
         int result=-1;
         float minDist=touchThreshold+0.1f;
-        for(int i=0;i<temp.Count;i++){
+        for(int i=0;i<dots.Count;i++){
             float dist=Vector3.Distance(pos,dotNode.transform.GetChild(i).localPosition);
             lineIndex index=new lineIndex(touchIndex,i);
             lineIndex i2=new lineIndex(i,touchIndex);

@@ -194,11 +194,11 @@ public class gameBoard : MonoBehaviour
                 }
             }
 
-            var scids_y_cids = new int[] { data.fshape, data.fcolor, data.sshape, data.scolor, data.tshape, data.tcolor };
+            var shapesAndColors = new int[] { data.fshape, data.fcolor, data.sshape, data.scolor, data.tshape, data.tcolor };
             for (int i = 0; i < 3; ++i)
             {
-                var sid = scids_y_cids[i * 2];
-                var cid = ((scids_y_cids[i * 2 + 1] % grcolors) + grcolors) % grcolors;
+                var sid = shapesAndColors[i * 2];
+                var cid = ((shapesAndColors[i * 2 + 1] % grcolors) + grcolors) % grcolors;
                 if (sid >= 0 && sid < triShape.totalShapes)
                 {
                     var sh = createCertainShape(sid, cid);
